@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+
+namespace Aplicativo.Controles
+{
+    /// <summary>
+    /// Adds no members, so shared code treats it exactly as DatePicker.
+    /// </summary>
+    public class DatePickerSemBordas : DatePicker
+    {
+        public DatePickerSemBordas()
+        {
+        }
+    }
+}

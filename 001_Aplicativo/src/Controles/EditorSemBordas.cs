@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+
+namespace Aplicativo.Controles
+{
+    /// <summary>
+    /// Adds no members, so shared code treats it exactly as Editor.
+    /// </summary>
+    public class EditorSemBordas : Editor
+    {
+        public EditorSemBordas()
+        {
+        }
+    }
+}
