@@ -103,7 +103,7 @@ namespace Aplicativo
                 cliente.Celular = txtCelular.Text;
                 cliente.Email = txtEmail.Text;
                 cliente.Situacao = Situacao.Ativo;
-                cliente.TipoPessoa = TipoPessoa.PessoaFisica;
+                cliente.TipoPessoa = TipoPessoa.Física;
 
                 return true;
             }

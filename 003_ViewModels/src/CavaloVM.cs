@@ -83,7 +83,7 @@ namespace ViewModels
         }
 
         /// <summary>
-        /// Only Femea maps to "F"; every other value, including the enum default, gives "M".
+        /// Only Fêmea maps to "F"; every other value, including the enum default, gives "M".
         /// </summary>
         public virtual string Sexo
         {
@@ -91,7 +91,7 @@ namespace ViewModels
             {
                 var sexo = this.SexoAnimal;
 
-                if (sexo == SexoAnimal.Femea)
+                if (sexo == SexoAnimal.Fêmea)
                 {
                     return "F";
                 }

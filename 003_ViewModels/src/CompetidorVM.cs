@@ -7,13 +7,13 @@ using System.ComponentModel;
 namespace ViewModels
 {
     /// <summary>
-    /// Rider form model with age rules; new riders start in the Liberado state.
+    /// Rider form model with age rules; new riders start in the Ativo state.
     /// </summary>
     public class CompetidorVM
     {
         public CompetidorVM()
         {
-            Situacao = Situacao.Liberado;
+            Situacao = Situacao.Ativo;
         }
 
         /// <summary>

@@ -2,7 +2,7 @@ using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using Dominio.ObjetosValor;
 using Dominio.Entidades.GerenciamentoProva;
-using Caldara.Utils.Text;
+using Doctus.Utils.Text;
 using System;
 
 namespace ViewModels

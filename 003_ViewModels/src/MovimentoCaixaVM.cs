@@ -6,14 +6,14 @@ using System.ComponentModel.DataAnnotations;
 namespace ViewModels
 {
     /// <summary>
-    /// Cash-entry form; the date defaults to now and the state to Liberado.
+    /// Cash-entry form; the date defaults to now and the state to Ativo.
     /// </summary>
     public class MovimentoCaixaVM
     {
         public MovimentoCaixaVM()
         {
             this.DataMovimento = DateTime.Now;
-            Situacao = Situacao.Liberado;
+            Situacao = Situacao.Ativo;
         }
         public virtual long ID { get; set; }
         public virtual DateTime DataMovimento { get; set; }

@@ -2,11 +2,9 @@ using System;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Aplicativo.Droid;
 using Xamarin.Forms.PlatformConfiguration;
 using System.Net.Http;
 
-using Aplicativo.Droid.Model;
 
 using ViewModels;
 using Dominio;

@@ -218,14 +218,14 @@ namespace Aplicativo.Inscricao
 
         /// <summary>
         /// Copies only the fields with no two-way text binding (date, sex) onto the view model and
-        /// marks it approved. Name, registration, owner and city already arrive through bindings.
+        /// marks it active. Name, registration, owner and city already arrive through bindings.
         /// </summary>
         public bool PreencherDados(CavaloVM _cavalovm)
         {
             try
             {
                 _cavalovm.DataNascimento    = this.txtDataNascimento.Date;
-                _cavalovm.Situacao          = Situacao.Aprovado;
+                _cavalovm.Situacao          = Situacao.Ativo;
                 // With no sex chosen SelectedIndex is -1, and the cast does not throw, so -1 is
                 // stored as a SexoAnimal.
                 _cavalovm.SexoAnimal        = (SexoAnimal) this.pckSexo.SelectedIndex;

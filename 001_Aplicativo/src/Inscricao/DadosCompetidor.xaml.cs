@@ -6,7 +6,6 @@ using Aplicativo.Controles;
 using ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Aplicativo.Paginas;
 using Newtonsoft.Json;
 using System.Net;
 using System.Net.Http;

@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using Aplicativo.Controles;
 using Aplicativo.ConfiguracaoAPI;
 using ViewModels;
-using Aplicativo.MeusAnimais;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Plugin.SecureStorage;

@@ -337,7 +337,7 @@ namespace Dominio.Entidades.GerenciamentoProva
         /// </summary>
         public virtual void GerarClassificacao()
         {
-            if (ClassificacaoTipoD == SimNao.Nao)
+            if (ClassificacaoTipoD == SimNao.Não)
             {
                 var classificacao = (Int16)0;
 

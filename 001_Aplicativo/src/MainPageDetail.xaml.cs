@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Aplicativo
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class MainPageDetail : ContentPage
+    {
+        public MainPageDetail()
+        {
+            InitializeComponent();
+        }
+    }
+}
