@@ -12,6 +12,7 @@ using Dominio.Entidades.GerenciamentoProva;
 using Dominio.ObjetosValor;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using ViewModels;
@@ -100,8 +101,10 @@ namespace Api
 
         public static WebApplication Criar(string[] args)
         {
-            var app = WebApplication.CreateBuilder(args).Build();
+            var builder = WebApplication.CreateBuilder(args);
             var dados = Dados.Carregar(Path.Combine(AppContext.BaseDirectory, "dados.json"));
+            builder.Services.AddSingleton(dados);
+            var app = builder.Build();
 
             // A null answer is a 400; anything else goes back as JSON.
             IResult Responder(Func<object> acao)
