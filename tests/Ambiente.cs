@@ -60,7 +60,7 @@ namespace Testes
         /// <summary>
         /// Runs the commands in turn and gives the screen after the last one.
         /// </summary>
-        public string Executar(params string[] comandos) => comandos.Select(Tela.Executar).Last();
+        public string Executar(params string[] comandos) => comandos.Select(Tela.Executar).ToList().Last();
 
         /// <summary>
         /// A client who signed in before: stored by the API and kept in the phone's storage.

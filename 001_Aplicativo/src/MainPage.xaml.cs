@@ -54,6 +54,9 @@ namespace Aplicativo
 				case 6:
 					Detail = new NavigationPage(new Aplicativo.FaleConosco());
 					break;
+				case 7:
+					Detail = new NavigationPage(new Rankings());
+					break;
 			}
 
 			IsPresented = false;

@@ -13,7 +13,7 @@ namespace Plugin.SecureStorage
 
         static string Arquivo
         {
-            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Aplicativo", "SecureStorage.json"); }
+            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), "Aplicativo", "SecureStorage.json"); }
         }
 
         static Dictionary<string, string> Ler()
