@@ -37,7 +37,7 @@ namespace Api
         {
             var dados = JsonConvert.DeserializeObject<Dados>(File.ReadAllText(arquivo));
             foreach (var cavalo in dados.Cavalos)
-                cavalo.Raca = dados.Racas.FirstOrDefault(r => r.ID == cavalo.Raca?.ID);
+                cavalo.Raca = dados.Raca(cavalo.Raca);
             foreach (var evento in dados.Eventos)
                 foreach (var categoria in evento.Categorias)
                 {
@@ -55,6 +55,13 @@ namespace Api
         public IEnumerable<Inscricao> Inscricoes => Eventos.SelectMany(e => e.Categorias).SelectMany(c => c.Inscricoes);
 
         public Evento Evento(EventoVM evento) => Eventos.FirstOrDefault(e => e.ID == evento.ID);
+
+        /// <summary>
+        /// The event's categories by day and order; null for an unknown event.
+        /// </summary>
+        public IEnumerable<CategoriaProva> Categorias(EventoVM evento) => Evento(evento)?.Categorias.OrderBy(c => c.DataHora).ThenBy(c => c.Ordem);
+
+        public Raca Raca(Raca raca) => Racas.FirstOrDefault(r => r.ID == raca?.ID);
 
         public Competidor Competidor(CompetidorVM competidor) => Competidores.FirstOrDefault(c => c.ID == competidor.ID);
 
@@ -149,7 +156,7 @@ namespace Api
                 evento.Ano = e.DataInicio.Year;
                 return evento;
             }).ToList());
-            Post<EventoVM>("Evento/Obtercategorias", e => dados.Evento(e)?.Categorias.OrderBy(c => c.DataHora).ThenBy(c => c.Ordem).Select(Para<CategoriaVM>).ToList());
+            Post<EventoVM>("Evento/Obtercategorias", e => dados.Categorias(e)?.Select(Para<CategoriaVM>).ToList());
             Post<InscricaoVM>("Evento/ProximosEventosInscricaoOnline", i => dados.Eventos.Where(e => e.Finalizado == SimNao.Não && e.InscricaoOnline == SimNao.Sim
                 && e.Categorias.Any(c => c.Inscricoes.Any(x => x.Cliente?.ID == i.Cliente.ID))).OrderBy(e => e.DataInicio).Select(Para<EventoVM>).ToList());
 
@@ -181,7 +188,7 @@ namespace Api
                     return null;
                 var cavalo = Para<Cavalo>(c);
                 cavalo.ID = Dados.Proximo(dados.Cavalos, x => x.ID);
-                cavalo.Raca = dados.Racas.FirstOrDefault(r => r.ID == c.Raca?.ID);
+                cavalo.Raca = dados.Raca(c.Raca);
                 dados.Cavalos.Add(cavalo);
                 return Para<CavaloVM>(cavalo);
             });
@@ -191,7 +198,7 @@ namespace Api
                 if (cavalo == null)
                     return null;
                 JsonConvert.PopulateObject(JsonConvert.SerializeObject(c), cavalo);
-                cavalo.Raca = dados.Racas.FirstOrDefault(r => r.ID == c.Raca?.ID);
+                cavalo.Raca = dados.Raca(c.Raca);
                 return Para<CavaloVM>(cavalo);
             });
             Get("Raca/Obtertodos", () => dados.Racas);
@@ -208,7 +215,7 @@ namespace Api
             {
                 var competidor = dados.Competidor(i.Competidor);
                 var cavalo = dados.Cavalo(i.Cavalo);
-                return dados.Evento(i.Evento)?.Categorias.OrderBy(c => c.DataHora).ThenBy(c => c.Ordem).Select(c =>
+                return dados.Categorias(i.Evento)?.Select(c =>
                 {
                     var categoria = Para<CategoriaVM>(c);
                     categoria.ValidaConjunto = c.ValidaConjunto(competidor, cavalo);

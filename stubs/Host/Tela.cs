@@ -1,7 +1,6 @@
 // Stand-in for the Android renderer: shows the app's current page as text and acts on it as a
 // person would (taps, typing, pickers, switches, dates, tabs, context actions, back).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
