@@ -9,6 +9,7 @@ using Aplicativo.ConfiguracaoAPI;
 using Newtonsoft.Json;
 using System.Text;
 using Dominio.ObjetosValor;
+using Doctus.Utils.Text;
 
 namespace Aplicativo
 {
@@ -86,19 +87,18 @@ namespace Aplicativo
                 cliente = new Cliente();
                 cliente.Endereco = new Endereco();
                 cliente.Nome = txtNome.Text;
-                // Convert.ToInt64 throws on non-digits (for example a CNPJ typed with dots or a
-                // slash) or on values beyond long's range. The catch below turns that into the
-                // generic alert, not a field-specific one.
-                cliente.Documento = Convert.ToInt64(txtDocumento.Text);
+                // The dots, dash or slash of a typed CPF or CNPJ are dropped. Convert.ToInt64 throws
+                // when no digit is left or on values beyond long's range. The catch below turns
+                // that into the generic alert, not a field-specific one.
+                cliente.Documento = Convert.ToInt64(Normalizadores.SomenteNumeros(txtDocumento.Text));
                 cliente.Senha = txtSenha.Text;
                 cliente.Endereco.Logradouro = txtLogradouro.Text;
                 cliente.Endereco.Numero = txtNumero.Text;
                 cliente.Endereco.Bairro = txtBairro.Text;
                 cliente.Endereco.NomeCidade = txtCidade.Text;
                 // CEP is not a required field, but Convert.ToInt32 returns 0 for a null string. So
-                // an untouched field is sent as 0, while text like "12345-678" throws and fails
-                // the whole form.
-                cliente.Endereco.Cep = Convert.ToInt32(txtCep.Text);
+                // an untouched field is sent as 0, and the hyphen of "12345-678" is dropped.
+                cliente.Endereco.Cep = Convert.ToInt32(txtCep.Text?.Replace("-", ""));
                 cliente.Endereco.Telefone = txtTelefone.Text;
                 cliente.Celular = txtCelular.Text;
                 cliente.Email = txtEmail.Text;

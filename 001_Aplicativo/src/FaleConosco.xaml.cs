@@ -107,10 +107,11 @@ namespace Aplicativo
                 var client = new HttpClient();
                 client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
                 StringContent content = new StringContent(JsonConvert.SerializeObject(contato), Encoding.UTF8, "application/json");
-                var response = await client.PostAsync(url, content);
 
 				try
 				{
+					var response = await client.PostAsync(url, content);
+
 					// Fields are cleared only on success, so the user can resend after a failure.
 					if (response.IsSuccessStatusCode)
 					{

@@ -29,8 +29,9 @@ namespace ViewModels
                            && !string.IsNullOrEmpty(Cidade)
                            && DataNascimento.HasValue
                            && CPF > 0;
-            // Same unanchored pattern as the EMail attribute, so both checks agree.
-            Regex email = new Regex(@"\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*");
+            // The EMail attribute's pattern, anchored as the attribute matches the whole value, so
+            // both checks agree.
+            Regex email = new Regex(@"^\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*$");
 
             // EMail is never null here, because the short-circuit already rejected empty values.
             return validado && email.IsMatch(EMail);

@@ -129,9 +129,8 @@ namespace ViewModels
                 }
                 else                
                 {
-                    // Only the months are compared, not the years, so December 2023 to December
-                    // 2024 would show as one month.
-                    if (DataInicio.Month == DataFim.Month)
+                    // The short form needs the same month in the same year.
+                    if (DataInicio.Month == DataFim.Month && DataInicio.Year == DataFim.Year)
                     {
                         periodo = String.Format("De {0:dd} a {1:dd} de {0:MMMM} de {0:yyyy}", DataInicio, DataFim);
                     }

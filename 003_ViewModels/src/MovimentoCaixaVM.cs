@@ -30,12 +30,13 @@ namespace ViewModels
             {
                 try
                 {
-                    // Unparseable input is ignored and the previous date is kept, which is the
-                    // default of now on a new object.
+                    // Unparseable input keeps the previous date, the default of now on a new
+                    // object, and is thrown on for the form to show as an error.
                     this.DataMovimento = DateTime.Parse(value);
                 }
                 catch (Exception)
                 {
+                    throw;
                 }
             }
         }
@@ -61,9 +62,9 @@ namespace ViewModels
                 }
                 catch (Exception)
                 {
-                    // Unparseable input becomes zero, unlike the date field, which keeps its old
-                    // value.
-                    this.Valor = 0;
+                    // Unparseable input keeps the previous value, like the date field, and is
+                    // thrown on for the form to show as an error.
+                    throw;
                 }
             }
         }

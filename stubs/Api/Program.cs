@@ -102,7 +102,7 @@ namespace Api
             Valor = i.Valor
         };
 
-        static bool Identifica(Cliente cliente, string login) => !string.IsNullOrEmpty(login) && (cliente.Login == login || cliente.Documento.ToString() == login);
+        static bool Identifica(Cliente cliente, string login) => !string.IsNullOrEmpty(login) && (cliente.Login == login || cliente.Documento.ToString() == login.TrimStart('0'));
 
         public static void Main(string[] args) => Criar(args).Run();
 

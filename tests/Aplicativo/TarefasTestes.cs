@@ -1,5 +1,6 @@
 using System.Linq;
 using Aplicativo;
+using Aplicativo.ConfiguracaoAPI;
 using Dominio.Entidades.GerenciamentoProva;
 using Dominio.ObjetosValor;
 using Plugin.SecureStorage;
@@ -13,6 +14,11 @@ namespace Testes.Aplicativo
     /// </summary>
     public class TarefasTestes
     {
+        /// <summary>
+        /// A port where nothing listens: the API is out of reach.
+        /// </summary>
+        const string SemApi = "http://127.0.0.1:1/api/{0}";
+
         [Fact]
         public void InicioAbreOMenuEAPaginaDeCadaItem()
         {
@@ -49,6 +55,21 @@ namespace Testes.Aplicativo
             Assert.Contains("tabs: 0 CATEGORIAS* | 1 INFORMAÇÕES GERAIS | 2 DADOS GTA", detalhe);
             Assert.Contains("-- 20/03/2027\n  [2.1] Aberta | R$ 100,00 (1 Passada) | R$ 180,00 (2 Passadas) | R$ 240,00 (3 Passadas)\n  [2.2] Profissional | R$ 150,00 (1 Passada)\n  -- 21/03/2027\n  [2.3] Jovem", detalhe.Replace("\r", ""));
             Assert.Contains("label: GTA e exame de anemia obrigatórios.", app.Executar("tab 2"));
+        }
+
+        [Fact]
+        public void PesquisaDeEventosSemListaOuSemNome()
+        {
+            using var app = new Ambiente();
+            ConexaoAPI.BaseURL = SemApi;
+            Assert.Contains("! Aviso: Erro ao obter os eventos!", app.Executar("menu 2"));
+            Assert.DoesNotContain("!!", app.Executar("type 2 copa"));
+
+            ConexaoAPI.BaseURL = app.Endereco;
+            app.Dados.Eventos[2].NomeEvento = null;
+            var filtrada = app.Executar("menu 0", "menu 2", "type 2 prima");
+            Assert.DoesNotContain("!!", filtrada);
+            Assert.Contains("[1.1] Copa Primavera 2027", filtrada);
         }
 
         [Fact]
@@ -114,6 +135,13 @@ namespace Testes.Aplicativo
             var cliente = app.Dados.Clientes.Single();
             Assert.Equal(55566677788, cliente.Documento);
             Assert.Equal("Avaré/SP", cliente.Endereco.NomeCidade);
+
+            Assert.Contains("! Aviso: Cadastro realizado com sucesso!", app.Executar("tap 1", "type txtNome Caio Lima", "type txtDocumento 012.345.678-90",
+                "type txtSenha abc", "type txtSenhaConfirmacao abc", "type txtCep 18700-000", "type txtEmail caio@exemplo.example", "tap 25"));
+            var caio = app.Dados.Clientes.Last();
+            Assert.Equal(1234567890, caio.Documento);
+            Assert.Equal(18700000, caio.Endereco.Cep);
+            Assert.Contains("=== INÍCIO (MainPageDetail) ===", app.Executar("type txtLogin 01234567890", "type txtSenha abc", "tap 8"));
         }
 
         [Fact]
@@ -126,6 +154,9 @@ namespace Testes.Aplicativo
             Assert.Contains("! Aviso: Sua senha é: segredo", tela);
             Assert.Contains("=== Login (Login) ===", tela);
             Assert.Contains("! Aviso: Usuário e/ou senha incorretos!", app.Executar("tap lblEsqueciSenha", "type txtEmail outro@exemplo.example", "tap 7"));
+
+            Assert.Contains("! Aviso: Sua senha é: segredo", app.Executar("back", "tap lblEsqueciSenha", "type txtLogin outro", "type txtCPF 012.345.678-90", "tap 7"));
+            Assert.Contains("! Aviso: Erro ao fazer login!", app.Executar("tap lblEsqueciSenha", "type txtCPF cpf", "tap 7"));
         }
 
         [Fact]
@@ -138,6 +169,11 @@ namespace Testes.Aplicativo
             var contato = app.Dados.Contatos.Single();
             Assert.Equal("Ana", contato.Nome);
             Assert.Equal("Quando abrem as inscrições?", contato.Mensagem);
+
+            ConexaoAPI.BaseURL = SemApi;
+            var semApi = app.Executar("menu 6", "type txtNome Ana", "type txtEmail ana@exemplo.example", "type txtMensagem Olá", "tap 6");
+            Assert.Contains("! Aviso: Erro ao enviar a mensagem!", semApi);
+            Assert.DoesNotContain("!!", semApi);
         }
 
         [Fact]
@@ -176,6 +212,21 @@ namespace Testes.Aplicativo
             Assert.Equal(180, inscricao.Valor);
             Assert.Same(cliente, inscricao.Cliente);
             Assert.Same(app.Dados.Cavalos[2], inscricao.Cavalo);
+        }
+
+        [Fact]
+        public void RegistrarSemCategoriasCarregadas()
+        {
+            using var app = new Ambiente();
+            app.Entrar();
+            app.Executar("menu 2", "tap 1.3", "tap 1", "type txtCompetidor ana", "tap imgPesquisarCompeditor", "tap 1.1", "type txtCavalo est", "tap imgPesquisarCavalo", "tap 1.1");
+
+            ConexaoAPI.BaseURL = SemApi;
+            Assert.Contains("! Aviso: Erro ao obter as categorias!", app.Executar("tap 7"));
+            ConexaoAPI.BaseURL = app.Endereco;
+            var registrar = app.Executar("tap 4");
+            Assert.Contains("! Aviso: Erro ao obter as categorias!", registrar);
+            Assert.DoesNotContain("!!", registrar);
         }
 
         [Fact]

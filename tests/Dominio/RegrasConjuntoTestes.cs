@@ -60,11 +60,11 @@ namespace Testes.Dominio
             categoria.Evento.AnoHipico = true;
             Assert.Equal(19, categoria.IdadeCompetidor(new DateTime(2000, 6, 20)));
 
-            // Only a minimum set leaves the maximum at 0, so every age above 0 fails.
+            // A bound left at 0 is not checked.
             categoria.IdadeMinimaCompetidor = 18;
-            Assert.Equal("Idade do competidor fora idade permitida na categoria", categoria.ValidaConjunto(Ana(), Estrela()));
-            categoria.IdadeMaximaCompetidor = 40;
             Assert.Equal("", categoria.ValidaConjunto(Ana(), Estrela()));
+            categoria.IdadeMaximaCompetidor = 25;
+            Assert.Equal("Idade do competidor fora idade permitida na categoria", categoria.ValidaConjunto(Ana(), Estrela()));
         }
 
         [Fact]

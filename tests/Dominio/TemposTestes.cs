@@ -54,6 +54,10 @@ namespace Testes.Dominio
             Assert.Equal("1", primeiro.ClassificacaoTempo(1));
             Assert.Equal("2 (-0,301)", segundo.ClassificacaoTempo(1));
 
+            // An entry with no time yet is not the leader.
+            Inscrever(categoria, 3, 0).Classificacao = 9999;
+            Assert.Equal("2 (-0,301)", segundo.ClassificacaoTempo(1));
+
             segundo.TempoClassificatoria = 1;
             Assert.Equal("2  C:1,000 (16,500)", segundo.ClassificacaoTempo(1));
             segundo.Classificacao = 9999;
@@ -92,6 +96,11 @@ namespace Testes.Dominio
             Assert.Equal(new[] { "1º 1D", "2º 1D", "1º 2D", "", "" }, categoria.Inscricoes.Select(i => i.ClassificacaoD));
             Assert.Equal(new short[] { 1, 2, 1, 11, 9999 }, categoria.Inscricoes.Select(i => i.Classificacao));
             Assert.Equal("2º 1D", categoria.Inscricoes[1].ClassificacaoFormatada);
+
+            // Only bonus times and no run yet: nothing to band.
+            var semPassadas = new CategoriaProva { ClassificacaoTipoD = SimNao.Sim, MilesimosIntervaloD = 500 };
+            Inscrever(semPassadas, 1, 0).TempoClassificatoria = 2;
+            Assert.Single(semPassadas.Classificacao);
         }
 
         [Fact]

@@ -79,11 +79,11 @@ namespace Testes.ViewModels
             Assert.Equal(1234.5m, movimento.Valor);
             Assert.Equal(Situacao.Ativo, movimento.Situacao);
 
-            // An unreadable date keeps the previous one; an unreadable value becomes zero.
-            movimento.DataViewModel = "ontem";
-            movimento.ValorViewModel = "muito";
+            // Unreadable input is refused, for the form to show, and the previous values stay.
+            Assert.Throws<FormatException>(() => movimento.DataViewModel = "ontem");
+            Assert.Throws<FormatException>(() => movimento.ValorViewModel = "muito");
             Assert.Equal("03/05/2018", movimento.DataViewModel);
-            Assert.Equal(0, movimento.Valor);
+            Assert.Equal(1234.5m, movimento.Valor);
         }
     }
 }

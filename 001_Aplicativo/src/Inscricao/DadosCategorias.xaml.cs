@@ -20,8 +20,8 @@ namespace Aplicativo.Inscricao
     public partial class DadosCategorias : TabbedPage
     {
         /// <summary>
-        /// Filled only by a successful ExibirCategorias call; until then it stays null and the
-        /// total and registration handlers would throw on it.
+        /// Filled only by a successful ExibirCategorias call; until then it stays null, and
+        /// registering shows the error alert.
         /// </summary>
         List<CategoriaVM> categorias = null;
         InscricaoVM inscricaoVM = null;
@@ -148,21 +148,19 @@ namespace Aplicativo.Inscricao
                 HttpClient cliente = new HttpClient();
                 cliente.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
 
-                
-                inscricaoVM.Cliente = new ClienteVM();
-                // The client ID comes from secure storage; Int64.Parse throws if the value is
-                // missing or not a number.
-                inscricaoVM.Cliente.ID = Int64.Parse(CrossSecureStorage.Current.GetValue("ID"));
-                
-
-                // Only categories switched on are sent, each carrying the run count and price last
-                // chosen in its picker.
-                inscricaoVM.Categorias = categorias.Where(x => x.Selecionado).ToList();
-
-                var content = new StringContent(JsonConvert.SerializeObject(inscricaoVM), Encoding.UTF8, "application/json");
-
                 try
                 {
+                    inscricaoVM.Cliente = new ClienteVM();
+                    // The client ID comes from secure storage; Int64.Parse throws if the value is
+                    // missing or not a number, and the catch below shows the error alert.
+                    inscricaoVM.Cliente.ID = Int64.Parse(CrossSecureStorage.Current.GetValue("ID"));
+
+                    // Only categories switched on are sent, each carrying the run count and price
+                    // last chosen in its picker.
+                    inscricaoVM.Categorias = categorias.Where(x => x.Selecionado).ToList();
+
+                    var content = new StringContent(JsonConvert.SerializeObject(inscricaoVM), Encoding.UTF8, "application/json");
+
                     var url = String.Format(ConexaoAPI.BaseURL, "Inscricao/RegistrarInscricao");
 
                     var response = await cliente.PostAsync(url, content);

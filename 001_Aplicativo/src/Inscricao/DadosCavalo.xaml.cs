@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ViewModels;
+using Dominio.Entidades.GerenciamentoProva;
 
 namespace Aplicativo.Inscricao
 {
@@ -56,9 +57,8 @@ namespace Aplicativo.Inscricao
             var gestureRaca = new TapGestureRecognizer();
             gestureRaca.Tapped += (s_, e_) =>
             {
-                // Replaces the whole horse on the registration, not just its breed, and the new
-                // object is not the BindingContext, so the other fields keep showing old data.
-                this.inscricaoVM.Cavalo = new CavaloVM();
+                // Clears only the breed of the horse shown here; the other fields keep their data.
+                ((CavaloVM)this.BindingContext).Raca = new Raca();
                 this.txtCavalo.Text = "";
                 this.ControleCamposRaca();
             };                                      
@@ -90,15 +90,15 @@ namespace Aplicativo.Inscricao
             var gestureRestoreRaca = new TapGestureRecognizer();
             gestureRestoreRaca.Tapped += async (s, e) =>
             {                
-                // Here cavalo is null, because this constructor only sets inscricaoVM.
-                await Navigation.PushAsync(new ListaRacas(cavalo));
+                // The registration's horse, which is the one bound here.
+                await Navigation.PushAsync(new ListaRacas(inscricaoVM.Cavalo));
             };
             imgPesquisarRaca.GestureRecognizers.Add(gestureRestoreRaca);
 
             var gestureRaca = new TapGestureRecognizer();
             gestureRaca.Tapped += (s_, e_) =>
             {
-                this.inscricaoVM.Cavalo = new CavaloVM();
+                ((CavaloVM)this.BindingContext).Raca = new Raca();
                 this.txtCavalo.Text = "";
                 this.ControleCamposRaca();
             };
@@ -141,7 +141,7 @@ namespace Aplicativo.Inscricao
             var gestureRaca = new TapGestureRecognizer();
             gestureRaca.Tapped += (s_, e_) =>
             {
-                this.inscricaoVM.Cavalo = new CavaloVM();
+                ((CavaloVM)this.BindingContext).Raca = new Raca();
                 this.txtCavalo.Text = "";
                 this.ControleCamposRaca();
             };
@@ -155,7 +155,7 @@ namespace Aplicativo.Inscricao
         /// </summary>
         protected void ControleCamposRaca()
         {
-            if (this.inscricaoVM.Cavalo.ID == 0)
+            if (((CavaloVM)this.BindingContext).ID == 0)
             {
                 this.frmRaca.BackgroundColor        =   Color.White;
                 this.txtCavalo.IsEnabled            =   true;
@@ -197,13 +197,17 @@ namespace Aplicativo.Inscricao
                 }
                 else
                 {
-                    if (PreencherDados(this.inscricaoVM.Cavalo))
+                    if (PreencherDados(this.inscricaoVM?.Cavalo ?? this.cavalo))
                     {
-                        if (await AlterarCavalo(this.inscricaoVM.Cavalo))
+                        if (await AlterarCavalo(this.inscricaoVM?.Cavalo ?? this.cavalo))
                         {
                             // Existing registration: continues to category choice with the same
-                            // InscricaoVM after a successful update.
-                            await Navigation.PushAsync(new DadosCategorias(this.inscricaoVM));
+                            // InscricaoVM after a successful update. A horse opened from the list
+                            // goes back to it.
+                            if (this.inscricaoVM == null)
+                                await Navigation.PopAsync();
+                            else
+                                await Navigation.PushAsync(new DadosCategorias(this.inscricaoVM));
                         }
                     }
                     else

@@ -85,8 +85,8 @@ namespace Aplicativo.Inscricao
         {
             if(await VerificarCampos() == true)
             {
-                // The new-record path uses competidor, and the other path uses inscricaoVM. Only
-                // the constructor that set each one prepares that path.
+                // The new-record path uses competidor; the other path uses inscricaoVM's competitor
+                // in the registration flow, or else the competidor this page was opened with.
                 if (novoCadastro)
                 {
                     if (PreencherDados(competidor))
@@ -103,14 +103,17 @@ namespace Aplicativo.Inscricao
                 }
                 else
                 {
-                    if (PreencherDados(inscricaoVM.Competidor))
+                    if (PreencherDados(inscricaoVM?.Competidor ?? competidor))
                     {
-                        if (await AlterarCompetidor(inscricaoVM.Competidor))
+                        if (await AlterarCompetidor(inscricaoVM?.Competidor ?? competidor))
                         {
-                            // If the horse's name, city or registration number is empty, the horse
+                            // Outside a registration the page goes back to the list. Otherwise, if
+                            // the horse's name, city or registration number is empty, the horse
                             // step comes next. Only when all three are filled does the flow go
                             // straight to categories.
-                            if(string.IsNullOrEmpty(inscricaoVM.Cavalo.Nome) || string.IsNullOrEmpty(inscricaoVM.Cavalo.NomeCidade) || string.IsNullOrEmpty(inscricaoVM.Cavalo.NumeroRegistro))
+                            if (inscricaoVM == null)
+                                await Navigation.PopAsync();
+                            else if(string.IsNullOrEmpty(inscricaoVM.Cavalo.Nome) || string.IsNullOrEmpty(inscricaoVM.Cavalo.NomeCidade) || string.IsNullOrEmpty(inscricaoVM.Cavalo.NumeroRegistro))
                                 await Navigation.PushAsync(new DadosCavalo(inscricaoVM));
                             else
                                 await Navigation.PushAsync(new DadosCategorias(inscricaoVM));

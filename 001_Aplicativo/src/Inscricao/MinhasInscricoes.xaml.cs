@@ -69,8 +69,9 @@ namespace Aplicativo.Inscricao
                         // shows the generic error alert instead of an empty list.
                         inscricoes = JsonConvert.DeserializeObject<InscricaoVM[]>(request.Content.ReadAsStringAsync().Result).ToList();
                         lstInscricoes.ItemsSource = inscricoes;
-                        // lblListaVazia is only ever shown, never hidden again, so it stays
-                        // visible after an empty load even if a later load returns rows.
+                        // lblListaVazia is hidden again on each load, and shown only when this
+                        // load returns no rows.
+                        lblListaVazia.IsVisible = false;
                         if (inscricoes.Count == 0)
                             lblListaVazia.IsVisible = true;
                         resultado = true;

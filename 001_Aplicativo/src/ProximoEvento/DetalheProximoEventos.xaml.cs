@@ -93,8 +93,9 @@ namespace Aplicativo.ProximoEvento
 
                     lstCategorias.ItemsSource = categorias;
 
-                    // Once set for an empty result, the white background and message stay visible
-                    // even if a later reload returns categories.
+                    // The list's own background and no message, unless this result is empty.
+                    lstCategorias.BackgroundColor = Color.FromHex("#6BBD50");
+                    lblListaVazia.IsVisible = false;
                     if (listaCategorias.Count == 0)
                     {
                         lstCategorias.BackgroundColor = Color.White;

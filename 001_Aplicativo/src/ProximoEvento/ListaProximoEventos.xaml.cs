@@ -14,7 +14,7 @@ namespace Aplicativo.ProximoEvento
 {
     public partial class ListaProximoEventos : ContentPage
     {
-        private List<EventoVM> listaEventos;
+        private List<EventoVM> listaEventos = new List<EventoVM>();
         public ListaProximoEventos()
         {
             InitializeComponent();
@@ -62,9 +62,9 @@ namespace Aplicativo.ProximoEvento
             }
             else
             {
-                // Matching ignores case and finds the typed text anywhere in the name. A null
-                // NomeEvento, or a null listaEventos before the first load succeeds, throws here.
-                lstEventos.ItemsSource = listaEventos.Where(i => i.NomeEvento.ToLower().Contains(e.NewTextValue.ToLower()));
+                // Matching ignores case and finds the typed text anywhere in the name; an event
+                // with no name never matches, and before the first load succeeds the list is empty.
+                lstEventos.ItemsSource = listaEventos.Where(i => i.NomeEvento != null && i.NomeEvento.ToLower().Contains(e.NewTextValue.ToLower()));
             }
             lstEventos.EndRefresh();
         }
@@ -92,8 +92,8 @@ namespace Aplicativo.ProximoEvento
 
                         lstEventos.ItemsSource = listaEventos;
 
-                        // Only ever set visible, so once an empty load has shown the label, a
-                        // later non-empty load does not hide it.
+                        // Hidden again on each load, and shown only when this load is empty.
+                        lblListaVazia.IsVisible = false;
                         if (listaEventos.Count == 0)
                         {
                             lblListaVazia.IsVisible = true;

@@ -1,6 +1,7 @@
 using Aplicativo.ConfiguracaoAPI;
 using Dominio.Entidades;
 using Dominio.Entidades.GerenciamentoProva;
+using Doctus.Utils.Text;
 using Newtonsoft.Json;
 using Plugin.Connectivity;
 using System;
@@ -56,15 +57,16 @@ namespace Aplicativo.TelasLogin
             {
                 var client = new System.Net.Http.HttpClient();
                 client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
-                var content = new StringContent(JsonConvert.SerializeObject(new LoginVM
-                {
-                    Login = txtLogin.Text,
-                    EMail= txtEmail.Text,
-                    Documento = Convert.ToInt64(txtCPF.Text)
-                }), Encoding.UTF8, "application/json");
 
                 try
                 {
+                    var content = new StringContent(JsonConvert.SerializeObject(new LoginVM
+                    {
+                        Login = txtLogin.Text,
+                        EMail= txtEmail.Text,
+                        Documento = Convert.ToInt64(Normalizadores.SomenteNumeros(txtCPF.Text))
+                    }), Encoding.UTF8, "application/json");
+
                     var url = ConexaoAPI.BaseURL;
                     url = string.Format(url, "Login/RecuperarSenha");
 

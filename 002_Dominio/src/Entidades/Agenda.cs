@@ -68,7 +68,7 @@ namespace Dominio.Entidades
                     // Month names follow the current culture.
                     return String.Format("{0:dd} de {0:MMMM}", this.DataInicio.Value.Date);
                 }
-                else if (this.DataInicio.Value.Date.Month.Equals(this.DataFinal.Value.Date.Month))
+                else if (this.DataInicio.Value.Date.Month.Equals(this.DataFinal.Value.Date.Month) && this.DataInicio.Value.Year.Equals(this.DataFinal.Value.Year))
                 {
                     // Example: 05 and 07 of the same month give "05 a 07 de" plus the month name.
                     return String.Format("{0:dd} a {1:dd} de {0:MMMM}", this.DataInicio.Value.Date, this.DataFinal.Value.Date);

@@ -96,14 +96,14 @@ namespace Dominio.Entidades.GerenciamentoProva
             if (SituacaoProva == Dominio.ObjetosValor.SituacaoProva.Finalizada)
                 Erros.AppendFormat("{0}Prova já finalizada", Erros.Length == 0 ? "" : " / ");
 
-            // Age limits apply only when at least one bound is set; with only a minimum set the
-            // maximum stays 0, so any age above 0 fails.
+            // Age limits apply only when at least one bound is set; a bound left at 0 is not
+            // checked, so a minimum alone has no upper limit.
             if (IdadeMinimaAnimal > 0 || IdadeMaximaAnimal > 0)
-                if (IdadeCavalo(cavalo.DataNascimento) < IdadeMinimaAnimal || IdadeCavalo(cavalo.DataNascimento) > IdadeMaximaAnimal)
+                if (IdadeCavalo(cavalo.DataNascimento) < IdadeMinimaAnimal || (IdadeMaximaAnimal > 0 && IdadeCavalo(cavalo.DataNascimento) > IdadeMaximaAnimal))
                     Erros.AppendFormat("{0}Idade do cavalo fora idade permitida na categoria", Erros.Length == 0 ? "" : " / ");
 
             if (IdadeMinimaCompetidor > 0 || IdadeMaximaCompetidor > 0)
-                if (IdadeCompetidor(competidor.DataNascimento) < IdadeMinimaCompetidor || IdadeCompetidor(competidor.DataNascimento) > IdadeMaximaCompetidor)
+                if (IdadeCompetidor(competidor.DataNascimento) < IdadeMinimaCompetidor || (IdadeMaximaCompetidor > 0 && IdadeCompetidor(competidor.DataNascimento) > IdadeMaximaCompetidor))
                     Erros.AppendFormat("{0}Idade do competidor fora idade permitida na categoria", Erros.Length == 0 ? "" : " / ");
 
             // A null or NãoDefinido sex means the category accepts both.
@@ -356,9 +356,9 @@ namespace Dominio.Entidades.GerenciamentoProva
             }
             else
             {
-                // Banded mode does nothing when no inscription has a time, leaving previous
-                // rankings in place.
-                if (Inscricoes.Count(x => x.Tempo > 0) > 0)
+                // Banded mode does nothing when no inscription has a time with a run recorded,
+                // leaving previous rankings in place.
+                if (Inscricoes.Count(x => x.Tempo > 0 && (x.Passada1 > 0 || x.Passada2 > 0 || x.Passada3 > 0)) > 0)
                 {
                     // The first band ends at best valid time plus one interval, e.g. best 15.200 s
                     // with 500 ms gives a limit of 15.700 s.

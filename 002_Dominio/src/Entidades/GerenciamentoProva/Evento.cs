@@ -12,14 +12,13 @@ namespace Dominio.Entidades.GerenciamentoProva
     public class Evento : IEntidade
     {
         /// <summary>
-        /// A new event starts active, with no categories, and already marked as finished; callers
-        /// that open an event must set Finalizado themselves.
+        /// A new event starts active, with no categories, and not yet finished.
         /// </summary>
         public Evento()
         {
             Situacao = Dominio.ObjetosValor.Situacao.Ativo;
             Categorias = new List<CategoriaProva>();
-            Finalizado = Dominio.ObjetosValor.SimNao.Sim;
+            Finalizado = Dominio.ObjetosValor.SimNao.Não;
         }
 
         /// <summary>
@@ -379,9 +378,8 @@ namespace Dominio.Entidades.GerenciamentoProva
                 }
                 else
                 {
-                    // Only the month is compared, not the year, so 10 Jan 2020 to 12 Jan 2021
-                    // still takes the short "De 10 a 12 de janeiro de 2020" form.
-                    if (DataInicio.Month == DataFim.Month)
+                    // The short "De 10 a 12 de janeiro de 2020" form needs the same month and year.
+                    if (DataInicio.Month == DataFim.Month && DataInicio.Year == DataFim.Year)
                         periodo = string.Format("De {0:dd} a {1:dd} de {0:MMMM} de {0:yyyy}", DataInicio, DataFim);
                     else
                         periodo = string.Format("de {0:dd} de {0:MMMM} a {1:dd} de {1:MMMM} de {1:yyyy}", DataInicio, DataFim);

@@ -76,9 +76,8 @@ namespace Dominio.Entidades.GerenciamentoProva
         public virtual string ClassificacaoTempo(int passada)
         {
 
-            // Best time in the category. It throws if the category has no entries, and an entry
-            // whose time is 0 counts as the best.
-            decimal tempoPrimeiroColocado = Categoria.Inscricoes.OrderBy(x => x.Tempo).First().Tempo; 
+            // Best time in the category, among entries that have one; 0 when none has a time yet.
+            decimal tempoPrimeiroColocado = Categoria.Inscricoes.Where(x => x.Tempo > 0).Select(x => x.Tempo).DefaultIfEmpty().Min(); 
             
             // With no bonus time the difference to the leader is shown; with a bonus the
             // accumulated time is shown as "C:".
