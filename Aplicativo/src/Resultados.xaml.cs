@@ -20,7 +20,7 @@ namespace Aplicativo
             this.Title = "Resultados";
             
             // Each item is an int year, because ItemsSource is the int array.
-            lstResuldados.ItemTapped += async (sender, e) =>
+            lstResultados.ItemTapped += async (sender, e) =>
             {
                 var ano = (int) e.Item;
                 if (e.Item == null) return;
@@ -35,7 +35,7 @@ namespace Aplicativo
             // This runs on every appearance, including on return from a year's detail page, so the
             // list is rebuilt each time.
             anos = new int[] { 2018, 2017, 2016, 2015, 2014, 2013 };
-            this.lstResuldados.ItemsSource = anos;
+            this.lstResultados.ItemsSource = anos;
         }
 
         /// <summary>

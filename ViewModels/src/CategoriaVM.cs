@@ -8,7 +8,7 @@ using Dominio.ObjetosValor;
 namespace ViewModels
 {
     /// <summary>
-    /// Screen model of an event category. Only ValoCategoriaApp raises PropertyChanged; other
+    /// Screen model of an event category. Only ValorCategoriaApp raises PropertyChanged; other
     /// setters do not notify the screen.
     /// </summary>
     public class CategoriaVM : INotifyPropertyChanged
@@ -96,11 +96,11 @@ namespace ViewModels
             }
         }
         
-        private decimal valoCategoriaApp;
-        public decimal ValoCategoriaApp
+        private decimal valorCategoriaApp;
+        public decimal ValorCategoriaApp
         {
-            get { return valoCategoriaApp; }
-            set { this.valoCategoriaApp = value; OnPropertyChanged("ValoCategoriaApp"); }
+            get { return valorCategoriaApp; }
+            set { this.valorCategoriaApp = value; OnPropertyChanged("ValorCategoriaApp"); }
         }
 
         public virtual SimNao InscricaoOnline { get; set; }

@@ -132,19 +132,19 @@ namespace ViewModels
 
                 if (this.DataNascimento.HasValue)
                 {
-                    Int16 cabecaMes = 0;
+                    Int16 idadeMais1 = 0;
                     // Rebuilding from year, month and day drops any time of day before the July 1
                     // comparison.
-                    DateTime parDataNascicmento = new DateTime(DataNascimento.Value.Year, DataNascimento.Value.Month, DataNascimento.Value.Day);
+                    DateTime dataHipicaAnimal = new DateTime(DataNascimento.Value.Year, DataNascimento.Value.Month, DataNascimento.Value.Day);
 
-                    if (parDataNascicmento < new DateTime(parDataNascicmento.Year, 7, 1))
-                        cabecaMes += 1;
+                    if (dataHipicaAnimal < new DateTime(dataHipicaAnimal.Year, 7, 1))
+                        idadeMais1 += 1;
 
-                    parDataNascicmento = new DateTime(parDataNascicmento.Year, 7, 1);
+                    dataHipicaAnimal = new DateTime(dataHipicaAnimal.Year, 7, 1);
                         
-                    idadeHipica = (Int16)(DateTime.Now.Date.Subtract(parDataNascicmento).Days / 365);
+                    idadeHipica = (Int16)(DateTime.Now.Date.Subtract(dataHipicaAnimal).Days / 365);
 
-                    idadeHipica += cabecaMes;
+                    idadeHipica += idadeMais1;
                 }
 
                 return idadeHipica;

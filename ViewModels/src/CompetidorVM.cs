@@ -93,13 +93,13 @@ namespace ViewModels
         {
             get
             {
-                short teste = 0;
+                short idade = 0;
                 if (DataNascimento.HasValue)
                 {                    
                     DateTime agora = DateTime.Now;
-                    teste = (short)(agora.Date.Subtract(DataNascimento.Value).Days / 365);
+                    idade = (short)(agora.Date.Subtract(DataNascimento.Value).Days / 365);
                 }
-                return teste;
+                return idade;
             }
         }
 

@@ -182,8 +182,8 @@ namespace Testes.Aplicativo
             using var app = new Ambiente();
             var cliente = app.Entrar();
 
-            Assert.Contains("! Aviso: Insira ao menos 3 caracteres para pesquisar!", app.Executar("menu 2", "tap 1.3", "tap 1", "type txtCompetidor ca", "tap imgPesquisarCompeditor"));
-            Assert.Contains("[1.1] Carla Mendes | Jaguariúna/SP", app.Executar("type txtCompetidor car", "tap imgPesquisarCompeditor"));
+            Assert.Contains("! Aviso: Insira ao menos 3 caracteres para pesquisar!", app.Executar("menu 2", "tap 1.3", "tap 1", "type txtCompetidor ca", "tap imgPesquisarCompetidor"));
+            Assert.Contains("[1.1] Carla Mendes | Jaguariúna/SP", app.Executar("type txtCompetidor car", "tap imgPesquisarCompetidor"));
             Assert.Contains("[1.2] Relâmpago | Sítio Alegre", app.Executar("tap 1.1", "type txtCavalo rel", "tap imgPesquisarCavalo"));
 
             var competidor = app.Executar("tap 1.2", "tap 7");
@@ -219,7 +219,7 @@ namespace Testes.Aplicativo
         {
             using var app = new Ambiente();
             app.Entrar();
-            app.Executar("menu 2", "tap 1.3", "tap 1", "type txtCompetidor ana", "tap imgPesquisarCompeditor", "tap 1.1", "type txtCavalo est", "tap imgPesquisarCavalo", "tap 1.1");
+            app.Executar("menu 2", "tap 1.3", "tap 1", "type txtCompetidor ana", "tap imgPesquisarCompetidor", "tap 1.1", "type txtCavalo est", "tap imgPesquisarCavalo", "tap 1.1");
 
             ConexaoAPI.BaseURL = SemApi;
             Assert.Contains("! Aviso: Erro ao obter as categorias!", app.Executar("tap 7"));
@@ -234,7 +234,7 @@ namespace Testes.Aplicativo
         {
             using var app = new Ambiente();
             app.Entrar();
-            var formulario = app.Executar("menu 2", "tap 1.3", "tap 1", "type txtCompetidor ana", "tap imgPesquisarCompeditor", "tap imageEvento");
+            var formulario = app.Executar("menu 2", "tap 1.3", "tap 1", "type txtCompetidor ana", "tap imgPesquisarCompetidor", "tap imageEvento");
             Assert.Contains("[8 pckSexo] picker: 0 NãoDefinido | 1 Masculino | 2 Feminino", formulario);
 
             Assert.Contains("! Aviso: Preencha o CPF!", app.Executar("type txtNome Diana Prado", "type txtCidade Avaré/SP", "tap 17"));

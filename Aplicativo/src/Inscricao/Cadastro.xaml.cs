@@ -56,7 +56,7 @@ namespace Aplicativo.Inscricao
                 await Navigation.PushAsync(new ListaCompetidores(txtCompetidor.Text, inscricaoVM));
             };
 
-            imgPesquisarCompeditor.GestureRecognizers.Add(tapCompetidor);
+            imgPesquisarCompetidor.GestureRecognizers.Add(tapCompetidor);
 
             var tapCavalo = new TapGestureRecognizer();
             tapCavalo.Tapped += async (s, e) =>
@@ -94,7 +94,7 @@ namespace Aplicativo.Inscricao
                 txtCompetidor.Text = "";
                 ControleCamposCompetidor();
             };
-            imgExcluirCompeditor.GestureRecognizers.Add(tapExcluirCavaloCompetidor);
+            imgExcluirCompetidor.GestureRecognizers.Add(tapExcluirCavaloCompetidor);
 
             var tapExcluirCavaloCavalo = new TapGestureRecognizer();
             tapExcluirCavaloCavalo.Tapped += (s, e) =>
@@ -130,15 +130,15 @@ namespace Aplicativo.Inscricao
             {
                 frmCompetidor.BackgroundColor = Color.White;
                 txtCompetidor.IsEnabled = true;
-                imgExcluirCompeditor.IsVisible = false;
-                imgPesquisarCompeditor.IsVisible = true;
+                imgExcluirCompetidor.IsVisible = false;
+                imgPesquisarCompetidor.IsVisible = true;
             }
             else
             {
                 frmCompetidor.BackgroundColor = Color.FromHex("#cacaca");
                 txtCompetidor.IsEnabled = false;
-                imgExcluirCompeditor.IsVisible = true;
-                imgPesquisarCompeditor.IsVisible = false;
+                imgExcluirCompetidor.IsVisible = true;
+                imgPesquisarCompetidor.IsVisible = false;
             }
         }
 

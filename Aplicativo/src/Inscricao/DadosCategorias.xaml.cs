@@ -25,7 +25,7 @@ namespace Aplicativo.Inscricao
         /// </summary>
         List<CategoriaVM> categorias = null;
         InscricaoVM inscricaoVM = null;
-        bool inicidada = false;
+        bool iniciada = false;
 
         public DadosCategorias(InscricaoVM _inscricaoVM)
         {
@@ -41,9 +41,9 @@ namespace Aplicativo.Inscricao
 
             // Loads the categories only on the first appearance, so returning to this page does
             // not reload them or reset the user's picks.
-            if (!inicidada)
+            if (!iniciada)
                 await ExibirCategorias();
-            inicidada = true;
+            iniciada = true;
         }
 
         public async void btnRegistrar(Object sender, EventArgs e)
@@ -67,12 +67,12 @@ namespace Aplicativo.Inscricao
             foreach (var categoria in Categorias)
             {
                 categoria.NumeroPassadas = passadaSelecionada.NumeroPassadas;
-                categoria.ValoCategoriaApp = passadaSelecionada.ValorPassada;
+                categoria.ValorCategoriaApp = passadaSelecionada.ValorPassada;
             }
 
             // Only switched-on categories count toward the total, e.g. two selected at 50.00 and
             // 30.00 show "R$ 80,00" while an unselected 20.00 is ignored.
-            decimal valorTotal = categorias.Where(x => x.Selecionado).Sum(x => x.ValoCategoriaApp);
+            decimal valorTotal = categorias.Where(x => x.Selecionado).Sum(x => x.ValorCategoriaApp);
             txtValorTotal.Text = String.Format("R$ {0:n2}", valorTotal);
 
         }
@@ -198,7 +198,7 @@ namespace Aplicativo.Inscricao
         /// </summary>
         void Switch_Toggled(object sender, ToggledEventArgs e)
         {
-            Decimal valorTotal = categorias.Where(x => x.Selecionado).Sum(x => x.ValoCategoriaApp);
+            Decimal valorTotal = categorias.Where(x => x.Selecionado).Sum(x => x.ValorCategoriaApp);
             txtValorTotal.Text = String.Format("R$ {0:n2}", valorTotal);
         }
     }
