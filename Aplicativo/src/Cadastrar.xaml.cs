@@ -121,8 +121,8 @@ namespace Aplicativo
             Boolean resultado = false;
             try
             {
-                HttpClient cliente2 = new HttpClient();
-                cliente2.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
+                HttpClient httpClient = new HttpClient();
+                httpClient.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
                 // Serializes the field set by CarregarCampos. It relies on OnCadastrar calling
                 // that method first and getting true.
                 StringContent dados = new StringContent(JsonConvert.SerializeObject(cliente), Encoding.UTF8, "application/json");
@@ -130,7 +130,7 @@ namespace Aplicativo
                 try
                 {
                     string url = string.Format(ConexaoAPI.BaseURL, "Login/Cadastrar");
-                    HttpResponseMessage response = await cliente2.PostAsync(url, dados);
+                    HttpResponseMessage response = await httpClient.PostAsync(url, dados);
                     if (response.IsSuccessStatusCode)
                     {
                         await DisplayAlert("Aviso", "Cadastro realizado com sucesso!", "OK");

@@ -49,14 +49,14 @@ namespace Aplicativo
 
             if (CrossConnectivity.Current.IsConnected)
             {
-                await ProximosEventos();
+                await ObterEventosAoVivo();
             }
             else
             {
                 await DisplayAlert("Aviso", "Dispositivo sem conexão!", "OK");
             }
         }
-        public async Task<bool> ProximosEventos()
+        public async Task<bool> ObterEventosAoVivo()
         {
             acIndicador.IsVisible = true;
             acIndicador.IsRunning = true;

@@ -234,7 +234,7 @@ namespace Testes.Aplicativo
         {
             using var app = new Ambiente();
             app.Entrar();
-            var formulario = app.Executar("menu 2", "tap 1.3", "tap 1", "type txtCompetidor ana", "tap imgPesquisarCompetidor", "tap imageEvento");
+            var formulario = app.Executar("menu 2", "tap 1.3", "tap 1", "type txtCompetidor ana", "tap imgPesquisarCompetidor", "tap imgAdicionarCompetidor");
             Assert.Contains("[8 pckSexo] picker: 0 NãoDefinido | 1 Masculino | 2 Feminino", formulario);
 
             Assert.Contains("! Aviso: Preencha o CPF!", app.Executar("type txtNome Diana Prado", "type txtCidade Avaré/SP", "tap 17"));
@@ -255,10 +255,10 @@ namespace Testes.Aplicativo
         {
             using var app = new Ambiente();
             app.Entrar();
-            var racas = app.Executar("menu 2", "tap 1.3", "tap 1", "type txtCavalo tro", "tap imgPesquisarCavalo", "tap imageEvento", "tap imgPesquisarRaca");
+            var racas = app.Executar("menu 2", "tap 1.3", "tap 1", "type txtCavalo tro", "tap imgPesquisarCavalo", "tap imgAdicionarCavalo", "tap imgPesquisarRaca");
             Assert.Contains("[1.2] Paint Horse", racas);
 
-            Assert.Contains("[14 txtCavalo] EntrySemBordas: \"Paint Horse\"", app.Executar("tap 1.2"));
+            Assert.Contains("[14 txtRaca] EntrySemBordas: \"Paint Horse\"", app.Executar("tap 1.2"));
             Assert.Contains("! Aviso: Preencha o numero de registro!", app.Executar("type txtNome Faísca", "type txtNomeCidade Avaré/SP", "tap 16"));
             var lista = app.Executar("type txtNumeroRegistro PH-4004", "type txtProprietario Haras Sol", "pick pckSexo 1", "date txtDataNascimento 10/10/2020", "tap 16");
             Assert.Contains("! Aviso: Cavalo incluido com sucesso!", lista);

@@ -25,17 +25,17 @@ namespace Aplicativo.AreaRanking
 
             lstRankings.ItemTapped += async (sender, e) =>
             {
-                var rk = (Ranking)e.Item;
+                var ranking = (Ranking)e.Item;
 
                 // This null check runs after the cast. The cast lets a null item through, but
-                // rk.Link below would then throw.
+                // ranking.Link below would then throw.
                 if (e.Item == null)
                     return;
 
                 // Rankings with a null or empty Link are not tappable. The link is appended to a
                 // fixed base address.
-                if(!string.IsNullOrEmpty(rk.Link))
-                    await Navigation.PushAsync(new PaginaWeb(rk.Descricao, "http://ralriren.com.br/app" + rk.Link));
+                if(!string.IsNullOrEmpty(ranking.Link))
+                    await Navigation.PushAsync(new PaginaWeb(ranking.Descricao, "http://ralriren.com.br/app" + ranking.Link));
 
 
             };
@@ -50,13 +50,13 @@ namespace Aplicativo.AreaRanking
             // The connection check runs every time the page appears, so returning to this page
             // downloads the list again.
             if (CrossConnectivity.Current.IsConnected)
-                await ProximosEventos();
+                await ObterRankings();
             else
                 await DisplayAlert("Aviso", "Dispositivo sem conexão!", "OK");
            
         }
 
-        public async Task<bool> ProximosEventos()
+        public async Task<bool> ObterRankings()
         {
 
             acIndicador.IsVisible = true;

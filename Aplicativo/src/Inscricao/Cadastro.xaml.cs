@@ -82,8 +82,8 @@ namespace Aplicativo.Inscricao
 
             imgPesquisarCavalo.GestureRecognizers.Add(tapCavalo);
 
-            var tapExcluirCavaloCompetidor = new TapGestureRecognizer();
-            tapExcluirCavaloCompetidor.Tapped += (s, e) =>
+            var tapExcluirCompetidor = new TapGestureRecognizer();
+            tapExcluirCompetidor.Tapped += (s, e) =>
             {
                 // Clearing replaces the competitor with a new CompetidorVM instead of null,
                 // because the field-state methods and the advance check read Competidor.ID
@@ -94,10 +94,10 @@ namespace Aplicativo.Inscricao
                 txtCompetidor.Text = "";
                 ControleCamposCompetidor();
             };
-            imgExcluirCompetidor.GestureRecognizers.Add(tapExcluirCavaloCompetidor);
+            imgExcluirCompetidor.GestureRecognizers.Add(tapExcluirCompetidor);
 
-            var tapExcluirCavaloCavalo = new TapGestureRecognizer();
-            tapExcluirCavaloCavalo.Tapped += (s, e) =>
+            var tapExcluirCavalo = new TapGestureRecognizer();
+            tapExcluirCavalo.Tapped += (s, e) =>
             {
                 // Same rule as the competitor: a new CavaloVM rather than null, so Cavalo.ID stays
                 // readable.
@@ -105,7 +105,7 @@ namespace Aplicativo.Inscricao
                 txtCavalo.Text = "";
                 ControleCamposCavalo();
             };
-            imgExcluirCavalo.GestureRecognizers.Add(tapExcluirCavaloCavalo);
+            imgExcluirCavalo.GestureRecognizers.Add(tapExcluirCavalo);
 
 
         }

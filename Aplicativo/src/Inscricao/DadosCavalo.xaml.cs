@@ -45,24 +45,24 @@ namespace Aplicativo.Inscricao
             pckSexo.ItemsSource = Enum.GetValues(typeof(SexoAnimal));
             this.BindingContext = this.cavalo;
 
-            var gestureRestoreRaca = new TapGestureRecognizer();
-            gestureRestoreRaca.Tapped += async (s, e) =>
+            var gesturePesquisarRaca = new TapGestureRecognizer();
+            gesturePesquisarRaca.Tapped += async (s, e) =>
             {                
                 // ListaRacas receives the same CavaloVM instance that is bound here, so a breed
                 // picked there shows up through the Raca.Descricao binding.
                 await Navigation.PushAsync(new ListaRacas(cavalo));
             };
-            imgPesquisarRaca.GestureRecognizers.Add(gestureRestoreRaca);
+            imgPesquisarRaca.GestureRecognizers.Add(gesturePesquisarRaca);
 
-            var gestureRaca = new TapGestureRecognizer();
-            gestureRaca.Tapped += (s_, e_) =>
+            var gestureExcluirRaca = new TapGestureRecognizer();
+            gestureExcluirRaca.Tapped += (s_, e_) =>
             {
                 // Clears only the breed of the horse shown here; the other fields keep their data.
                 ((CavaloVM)this.BindingContext).Raca = new Raca();
-                this.txtCavalo.Text = "";
+                this.txtRaca.Text = "";
                 this.ControleCamposRaca();
             };                                      
-            imgExcluirRaca.GestureRecognizers.Add(gestureRaca);
+            imgExcluirRaca.GestureRecognizers.Add(gestureExcluirRaca);
         }
         public DadosCavalo(InscricaoVM _inscricaovm)
         {
@@ -87,22 +87,22 @@ namespace Aplicativo.Inscricao
                 this.txtDataNascimento.Date = DateTime.Now;
             }
 
-            var gestureRestoreRaca = new TapGestureRecognizer();
-            gestureRestoreRaca.Tapped += async (s, e) =>
+            var gesturePesquisarRaca = new TapGestureRecognizer();
+            gesturePesquisarRaca.Tapped += async (s, e) =>
             {                
                 // The registration's horse, which is the one bound here.
                 await Navigation.PushAsync(new ListaRacas(inscricaoVM.Cavalo));
             };
-            imgPesquisarRaca.GestureRecognizers.Add(gestureRestoreRaca);
+            imgPesquisarRaca.GestureRecognizers.Add(gesturePesquisarRaca);
 
-            var gestureRaca = new TapGestureRecognizer();
-            gestureRaca.Tapped += (s_, e_) =>
+            var gestureExcluirRaca = new TapGestureRecognizer();
+            gestureExcluirRaca.Tapped += (s_, e_) =>
             {
                 ((CavaloVM)this.BindingContext).Raca = new Raca();
-                this.txtCavalo.Text = "";
+                this.txtRaca.Text = "";
                 this.ControleCamposRaca();
             };
-            imgExcluirRaca.GestureRecognizers.Add(gestureRaca);
+            imgExcluirRaca.GestureRecognizers.Add(gestureExcluirRaca);
 
             // In update mode owner, breed and sex are read-only; only name, registration, birth
             // date and city can change.
@@ -129,23 +129,23 @@ namespace Aplicativo.Inscricao
                 this.txtDataNascimento.Date = DateTime.Now;
             }
 
-            var gestureRestoreRaca = new TapGestureRecognizer();
-            gestureRestoreRaca.Tapped += async (s, e) =>
+            var gesturePesquisarRaca = new TapGestureRecognizer();
+            gesturePesquisarRaca.Tapped += async (s, e) =>
             {
                 // Uses the parameter rather than the field; both are the same object at this
                 // point.
                 await Navigation.PushAsync(new ListaRacas(_cavalo));
             };
-            imgPesquisarRaca.GestureRecognizers.Add(gestureRestoreRaca);
+            imgPesquisarRaca.GestureRecognizers.Add(gesturePesquisarRaca);
 
-            var gestureRaca = new TapGestureRecognizer();
-            gestureRaca.Tapped += (s_, e_) =>
+            var gestureExcluirRaca = new TapGestureRecognizer();
+            gestureExcluirRaca.Tapped += (s_, e_) =>
             {
                 ((CavaloVM)this.BindingContext).Raca = new Raca();
-                this.txtCavalo.Text = "";
+                this.txtRaca.Text = "";
                 this.ControleCamposRaca();
             };
-            imgExcluirRaca.GestureRecognizers.Add(gestureRaca);
+            imgExcluirRaca.GestureRecognizers.Add(gestureExcluirRaca);
 
         }
 
@@ -158,14 +158,14 @@ namespace Aplicativo.Inscricao
             if (((CavaloVM)this.BindingContext).ID == 0)
             {
                 this.frmRaca.BackgroundColor        =   Color.White;
-                this.txtCavalo.IsEnabled            =   true;
+                this.txtRaca.IsEnabled              =   true;
                 this.imgExcluirRaca.IsVisible       =   false;
                 this.imgPesquisarRaca.IsVisible     =   true;
             }
             else
             {
                 this.frmRaca.BackgroundColor        =   Color.FromHex("#cacaca");
-                this.txtCavalo.IsEnabled            =   false;
+                this.txtRaca.IsEnabled              =   false;
                 this.imgExcluirRaca.IsVisible       =   true;
                 this.imgPesquisarRaca.IsVisible     =   false;
             }

@@ -54,7 +54,7 @@ namespace Aplicativo.Inscricao
                 await Navigation.PushAsync(new DadosCavalo());
             };
 
-            imageEvento.GestureRecognizers.Add(tapGestureCavalo);
+            imgAdicionarCavalo.GestureRecognizers.Add(tapGestureCavalo);
         }
 
         public ListaCavalos(string _nomeCavaloPesquisa, InscricaoVM _inscricao)
@@ -85,7 +85,7 @@ namespace Aplicativo.Inscricao
                 await Navigation.PushAsync(new DadosCavalo());
             };
 
-            imageEvento.GestureRecognizers.Add(tapGestureCavalo);
+            imgAdicionarCavalo.GestureRecognizers.Add(tapGestureCavalo);
         }
         #endregion
 

@@ -49,13 +49,13 @@ namespace Aplicativo.Inscricao
                 await Navigation.PushAsync(new DadosCompetidor(item));
             };
 
-            var imageEventoTapGestureRecognizer = new TapGestureRecognizer();
+            var tapGestureCompetidor = new TapGestureRecognizer();
 
-            imageEventoTapGestureRecognizer.Tapped += async (s, e) => {
+            tapGestureCompetidor.Tapped += async (s, e) => {
                 await Navigation.PushAsync(new DadosCompetidor());
             };
 
-            imageEvento.GestureRecognizers.Add(imageEventoTapGestureRecognizer);
+            imgAdicionarCompetidor.GestureRecognizers.Add(tapGestureCompetidor);
         }
 
         /// <summary>
@@ -82,13 +82,13 @@ namespace Aplicativo.Inscricao
                 await Navigation.PopAsync(true);
             };
 
-            var imageEventoTapGestureRecognizer = new TapGestureRecognizer();
+            var tapGestureCompetidor = new TapGestureRecognizer();
 
-            imageEventoTapGestureRecognizer.Tapped += async (s, e) => {
+            tapGestureCompetidor.Tapped += async (s, e) => {
                 await Navigation.PushAsync(new DadosCompetidor());
             };
 
-            imageEvento.GestureRecognizers.Add(imageEventoTapGestureRecognizer);
+            imgAdicionarCompetidor.GestureRecognizers.Add(tapGestureCompetidor);
         }
 
         /// <summary>

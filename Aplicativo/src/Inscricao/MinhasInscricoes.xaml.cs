@@ -62,12 +62,12 @@ namespace Aplicativo.Inscricao
                     inscricaoVM.Cliente.ID = long.Parse(CrossSecureStorage.Current.GetValue("ID", null));
                     inscricaoVM.Evento = eventoVM;
                     var httpContent = new StringContent(JsonConvert.SerializeObject(inscricaoVM), Encoding.UTF8, "application/json");
-                    var request = await httpClient.PostAsync(urlExecute, httpContent);
-                    if (request.IsSuccessStatusCode)
+                    var response = await httpClient.PostAsync(urlExecute, httpContent);
+                    if (response.IsSuccessStatusCode)
                     {
                         // Throws if the body is null or not a JSON array. The outer catch then
                         // shows the generic error alert instead of an empty list.
-                        inscricoes = JsonConvert.DeserializeObject<InscricaoVM[]>(request.Content.ReadAsStringAsync().Result).ToList();
+                        inscricoes = JsonConvert.DeserializeObject<InscricaoVM[]>(response.Content.ReadAsStringAsync().Result).ToList();
                         lstInscricoes.ItemsSource = inscricoes;
                         // lblListaVazia is hidden again on each load, and shown only when this
                         // load returns no rows.
@@ -78,7 +78,7 @@ namespace Aplicativo.Inscricao
                     }
                     // Only 400 gets a message. Other non-success codes leave the list unchanged
                     // and return false without an alert.
-                    if (request.StatusCode == System.Net.HttpStatusCode.BadRequest)
+                    if (response.StatusCode == System.Net.HttpStatusCode.BadRequest)
                     {
                         await DisplayAlert("Aviso", "Não foi possivel obter as inscrições!", "OK");
                     }
@@ -104,10 +104,10 @@ namespace Aplicativo.Inscricao
         /// </summary>
         public async void OnCkdExcluirInscricao(object sender, EventArgs e)
         {
-            var btn = (InscricaoVM)((MenuItem)sender).CommandParameter;
+            var inscricao = (InscricaoVM)((MenuItem)sender).CommandParameter;
             if (CrossConnectivity.Current.IsConnected)
             {
-                if (await ExcluirInscricao(btn))
+                if (await ExcluirInscricao(inscricao))
                     await Navigation.PopAsync();
             }
             else
