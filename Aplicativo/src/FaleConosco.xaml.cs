@@ -126,7 +126,7 @@ namespace Aplicativo
 
 					// Only a 400 gets its own message; other failure codes leave the page silent
 					// and return false.
-					if ((int)response.StatusCode == 400)
+					if (response.StatusCode == System.Net.HttpStatusCode.BadRequest)
 					{
 						await DisplayAlert("Aviso", "Não foi possivel enviar a mensagem!", "OK");
 					}

@@ -25,7 +25,7 @@ namespace Aplicativo
             var tapGestureRecognizer = new TapGestureRecognizer();
             // The recovery link is a Label, which has no Clicked event, so a tap gesture is
             // attached to it.
-            tapGestureRecognizer.Tapped += async (s, e) => await Navigation.PushAsync(new TelasLogin.RecuperarSenha()); ;
+            tapGestureRecognizer.Tapped += async (s, e) => await Navigation.PushAsync(new TelasLogin.RecuperarSenha());
             lblEsqueciSenha.GestureRecognizers.Add(tapGestureRecognizer);
         }
         public async void btnCadastrar(object sender, EventArgs e)

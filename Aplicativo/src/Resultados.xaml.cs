@@ -58,10 +58,9 @@ namespace Aplicativo
                     var uri = string.Format(ConexaoAPI.BaseURL, "Evento/Resultados");
 
                     var resultados = await client.GetAsync(uri);
-                    var idS = resultados.IsSuccessStatusCode;
 
                     // Only status 400 warns the user; other failed statuses pass silently.
-                    if ((int)resultados.StatusCode == 400)
+                    if (resultados.StatusCode == System.Net.HttpStatusCode.BadRequest)
                         await DisplayAlert("Aviso", "Não foi possivel obter os resultados!", "OK");
                 }
                 catch (Exception e)

@@ -22,8 +22,7 @@ namespace ViewModels
         /// </summary>
         public bool Validar()
         {
-            var validado = true
-                           && !string.IsNullOrEmpty(Nome)
+            var validado = !string.IsNullOrEmpty(Nome)
                            && !string.IsNullOrEmpty(Cidade)
                            && !string.IsNullOrEmpty(EMail)
                            && !string.IsNullOrEmpty(Cidade)

@@ -81,7 +81,7 @@ namespace Aplicativo.AreaRanking
                 {
                     // Only 400 alerts the user; other failure codes return false silently with the
                     // old list still shown.
-                    if ((int)response.StatusCode == 400)
+                    if (response.StatusCode == System.Net.HttpStatusCode.BadRequest)
                     {
                         await DisplayAlert("Aviso", "Não foi possivel obter os rankings!", "OK");
                     }

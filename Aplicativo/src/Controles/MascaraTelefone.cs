@@ -23,14 +23,12 @@ namespace Aplicativo.Controles
 
         void Entry_TextChanged(object sender, TextChangedEventArgs e)
         {
-            var args = e;
-
-            if (args.NewTextValue != args.OldTextValue)
+            if (e.NewTextValue != e.OldTextValue)
             {
                 EntrySemBordas entry = (EntrySemBordas)sender;
 
                 // Keeps only the digits, padded with spaces to exactly 11 and cut at 11.
-                String inputValue = Regex.Replace(args.NewTextValue, "[^0-9]", "");
+                String inputValue = Regex.Replace(e.NewTextValue, "[^0-9]", "");
                 inputValue = inputValue.PadRight(11);
                 if (inputValue.Length > 11)
                     inputValue = inputValue.Remove(11);

@@ -31,22 +31,14 @@ namespace Aplicativo.Inscricao
             var tapCompetidor = new TapGestureRecognizer();
             tapCompetidor.Tapped += async (s, e) =>
             {
-                // A null entry text is replaced with an empty string so the count below never
-                // iterates over null.
+                // A null entry text is replaced with an empty string so its length can be read.
                 if (string.IsNullOrEmpty(txtCompetidor.Text))
                 {
                     txtCompetidor.Text = "";
                 }
 
-                // Counts characters one by one, so "ab" gives 2 and is rejected while "abc" gives
-                // 3 and opens the search.
-                int letras = 0;
-                foreach (char t in txtCompetidor.Text)
-                {
-                    letras++;
-                }
-
-                if (letras < 3)
+                // "ab" is rejected, while "abc" opens the search.
+                if (txtCompetidor.Text.Length < 3)
                 {
                     await DisplayAlert("Aviso", "Insira ao menos 3 caracteres para pesquisar!", "OK");
                     return;
@@ -66,13 +58,7 @@ namespace Aplicativo.Inscricao
                     txtCavalo.Text = "";
                 }
 
-                int letras = 0;
-                foreach(char t in txtCavalo.Text)
-                {
-                    letras++;
-                }
-
-                if (letras < 3)
+                if (txtCavalo.Text.Length < 3)
                 {
                     await DisplayAlert("Aviso", "Insira ao menos 3 caracteres para pesquisar!", "OK");
                     return;

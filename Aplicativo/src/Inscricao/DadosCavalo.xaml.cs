@@ -274,9 +274,9 @@ namespace Aplicativo.Inscricao
                         resultado = true;
                     }
 
-                    // GetHashCode on an enum gives its underlying value, so this catches 400 Bad
-                    // Request. Other non-success codes return false with no alert.
-                    if (response.StatusCode.GetHashCode() == 400)
+                    // Only 400 Bad Request gets its own alert. Other non-success codes return false
+                    // with no alert.
+                    if (response.StatusCode == System.Net.HttpStatusCode.BadRequest)
                     {
                         await DisplayAlert("Aviso", "Não foi possível cadastrar o competidor!", "OK");
                     }
@@ -326,7 +326,7 @@ namespace Aplicativo.Inscricao
                         resultado = true;
                     }
 
-                    if (response.StatusCode.GetHashCode() == 400)
+                    if (response.StatusCode == System.Net.HttpStatusCode.BadRequest)
                     {
                         await DisplayAlert("Aviso", "Não foi possível alterar o cavalo!", "OK");
                     }

@@ -103,8 +103,6 @@ namespace Aplicativo.ProximoEvento
                     }
 
                     resultado = true;
-                    
-                    resultado = true;
                 }
                 else if (response.StatusCode == System.Net.HttpStatusCode.BadRequest)
                 {

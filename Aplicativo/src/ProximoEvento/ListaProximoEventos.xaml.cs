@@ -102,7 +102,7 @@ namespace Aplicativo.ProximoEvento
                         resultado = true;
 
                     }
-                    else if ((int)response.StatusCode == 400)
+                    else if (response.StatusCode == System.Net.HttpStatusCode.BadRequest)
                     {
                         await DisplayAlert("Aviso", "Não foi possivel obter os eventos!", "OK");
                     }

@@ -67,8 +67,7 @@ namespace Aplicativo.TelasLogin
                         Documento = Convert.ToInt64(Normalizadores.SomenteNumeros(txtCPF.Text))
                     }), Encoding.UTF8, "application/json");
 
-                    var url = ConexaoAPI.BaseURL;
-                    url = string.Format(url, "Login/RecuperarSenha");
+                    var url = string.Format(ConexaoAPI.BaseURL, "Login/RecuperarSenha");
 
                     var response = await client.PostAsync(url, content);
 

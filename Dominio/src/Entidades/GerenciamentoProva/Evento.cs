@@ -258,7 +258,7 @@ namespace Dominio.Entidades.GerenciamentoProva
             if (!string.IsNullOrEmpty(LinkAmigavel))
                 return string.Format("/{0}/{1}/{2}", controller, metodo, LinkAmigavel);
             else
-                return string.Format("/{0}/{1}/{2}_{3}", new object[] { controller, metodo, Normalizadores.GerarUrlAmigavel(NomeEvento), ID });
+                return string.Format("/{0}/{1}/{2}_{3}", controller, metodo, Normalizadores.GerarUrlAmigavel(NomeEvento), ID);
         }
 
         /// <summary>
