@@ -102,7 +102,7 @@ namespace Aplicativo.Inscricao
         /// row's own InscricaoVM, so the cast yields the registration to delete. On success the
         /// page is popped here, after ExcluirInscricao has already popped it once.
         /// </summary>
-        public async void OnCkdExcluirInscricao(object sender, EventArgs e)
+        public async void OnExcluirInscricao(object sender, EventArgs e)
         {
             var inscricao = (InscricaoVM)((MenuItem)sender).CommandParameter;
             if (CrossConnectivity.Current.IsConnected)
